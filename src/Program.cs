@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Collections;
+
+namespace XMLViewer
+{
+	static class Program
+	{
+		/// <summary>
+		/// Main Application.
+		/// </summary>		
+		[STAThread]
+		private static void Main(string[] args)
+		{
+			try
+			{
+				ArrayList argCollection			= new ArrayList();
+				foreach(string elem in args)
+				{
+					argCollection.Add(elem);
+				}
+
+				try
+				{
+					Application.EnableVisualStyles();
+					Application.SetCompatibleTextRenderingDefault(false);
+
+					if(args.Length == 0)
+					{
+						Application.Run(new FormXMLViewer());
+					}
+					else
+					{
+						if(File.Exists(args[0])) 
+						{							
+							if (Path.GetExtension(args[0]) == ".xml" )
+								Application.Run(new FormXMLViewer(args[0]));
+						}
+					
+					}
+				}
+				catch(Exception exc)
+				{					
+					MessageBox.Show(exc.Message, StringEN.MessageBoxError, MessageBoxButtons.OK, MessageBoxIcon.Error);						
+				}
+			}
+			catch(Exception exc)
+			{
+				MessageBox.Show(exc.Message, StringEN.MessageBoxError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			
+           
+		}
+	}
+}
