@@ -40,6 +40,7 @@ namespace XMLViewer
 		private System.Windows.Forms.ImageList imageList;
 		private System.Windows.Forms.Button buttonOpenUnsignedFile;
 		private System.Windows.Forms.Button buttonSaveUnsignedFile;
+		private System.Windows.Forms.Button buttonAbout;
 		private System.ComponentModel.IContainer components;
 
 		#endregion
@@ -301,7 +302,7 @@ namespace XMLViewer
 						this.Cursor = Cursors.Arrow;
 						return false;
 					}
-					x509Cert = new X509Certificate2(Encoding.UTF8.GetBytes(signedXml.Signature.KeyInfo.GetXml().GetElementsByTagName("X509Certificate").Item(0).InnerText));
+					x509Cert = new X509Certificate2(Convert.FromBase64String(signedXml.Signature.KeyInfo.GetXml().GetElementsByTagName("X509Certificate").Item(0).InnerText));
 					x509Cert.GetSerialNumber();
 				}
 				catch (Exception exc)
@@ -390,7 +391,10 @@ namespace XMLViewer
 			{
 				string fileName			= Path.GetTempPath() + System.IO.Path.GetFileName(inputBox.Text);
 				unsignedFile.Save(fileName);				
-				System.Diagnostics.Process.Start(fileName);
+				if (Environment.OSVersion.Platform == PlatformID.Unix)
+					System.Diagnostics.Process.Start("xdg-open", "\"" + fileName + "\"");
+				else
+					System.Diagnostics.Process.Start(fileName);
 			}
 			catch (Exception exc)
 			{
@@ -486,6 +490,7 @@ namespace XMLViewer
 			this.labelSigners = new System.Windows.Forms.Label();
 			this.buttonOpenUnsignedFile = new System.Windows.Forms.Button();
 			this.buttonSaveUnsignedFile = new System.Windows.Forms.Button();			
+			this.buttonAbout = new System.Windows.Forms.Button();
 			this.statusStrip.SuspendLayout();			
 			this.groupBoxSigners.SuspendLayout();
 			this.SuspendLayout();
@@ -677,12 +682,23 @@ namespace XMLViewer
 			this.buttonSaveUnsignedFile.UseVisualStyleBackColor = true;
 			this.buttonSaveUnsignedFile.Click += new System.EventHandler(this.buttonSave_Click);
 			// 
+			// buttonAbout
+			// 
+			this.buttonAbout.Location = new System.Drawing.Point(298, 210);
+			this.buttonAbout.Name = "buttonAbout";
+			this.buttonAbout.Size = new System.Drawing.Size(25, 24);
+			this.buttonAbout.TabIndex = 5;
+			this.buttonAbout.Text = "?";
+			this.buttonAbout.UseVisualStyleBackColor = true;
+			this.buttonAbout.Click += new System.EventHandler(this.buttonAbout_Click);
+			// 
 			// FormXMLViewer
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.CancelButton = this.buttonQuit;
 			this.ClientSize = new System.Drawing.Size(410, 264);
+			this.Controls.Add(this.buttonAbout);
 			this.Controls.Add(this.buttonSaveUnsignedFile);
 			this.Controls.Add(this.buttonOpenUnsignedFile);
 			this.Controls.Add(this.groupBoxSigners);

@@ -22,6 +22,7 @@ namespace XMLViewer
         internal static string buttonOpenUnsignedFile = "Open unsigned XML file";
         internal static string buttonSaveUnsignedFile = "Save unsigned XML file";
         internal static string buttonQuit = "Quit";
+        internal static string aboutBoxVersion = "Version ";
         internal static string toolStripStatusLabel = "XML Signer Viewer";
         /// <summary>
         /// Several texts end in a space or start with one because they are joined directly to a
