@@ -111,14 +111,17 @@ namespace XMLViewer.Tests
 			return Field<Button>(form, "buttonOpenUnsignedFile").Enabled && Field<Button>(form, "buttonSaveUnsignedFile").Enabled;
 		}
 
+		static string NewFolder()
+		{
+			return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+		}
+
 		/// <summary>
 		/// Writes valid.xml, changed by edit, into a folder of its own.
 		/// </summary>
 		static string Changed(Func<string, string> edit)
 		{
-			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-			Directory.CreateDirectory(folder);
-			string path = Path.Combine(folder, "changed.xml");
+			string path = Path.Combine(NewFolder(), "changed.xml");
 			File.WriteAllText(path, edit(File.ReadAllText(Path.Combine(Data, "valid.xml"))));
 			return path;
 		}
@@ -265,7 +268,7 @@ namespace XMLViewer.Tests
 		[Fact]
 		public void SaveUnsignedWritesTheDocument()
 		{
-			string saved = Path.Combine(Path.GetDirectoryName(Changed(xml => xml)), "saved.xml");
+			string saved = Path.Combine(NewFolder(), "saved.xml");
 			using (FormXMLViewer form = Open(Path.Combine(Data, "valid.xml")))
 			{
 				List<string> seen = WithDialogs(() => Field<Button>(form, "buttonSaveUnsignedFile").PerformClick(), Choose("Save", saved));
