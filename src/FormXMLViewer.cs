@@ -64,11 +64,8 @@ namespace XMLViewer
 			}
 		}
 
-		public FormXMLViewer(string sourceFile)
+		public FormXMLViewer(string sourceFile) : this()
 		{
-			InitializeComponent();
-			SetLanguage();
-			
 			inputBox.Text = sourceFile;
 
 			Show();
@@ -300,6 +297,7 @@ namespace XMLViewer
 					if (signedXml.Signature.KeyInfo.GetXml().InnerText.Length == 0)
 					{
 						this.Cursor = Cursors.Arrow;
+						ButtonsUnsignedFileEnabled(false);
 						return false;
 					}
 					x509Cert = new X509Certificate2(Convert.FromBase64String(signedXml.Signature.KeyInfo.GetXml().GetElementsByTagName("X509Certificate").Item(0).InnerText));

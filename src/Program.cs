@@ -34,9 +34,11 @@ namespace XMLViewer
 					{
 						if(File.Exists(args[0])) 
 						{							
-							if (Path.GetExtension(args[0]) == ".xml" )
+							if (Path.GetExtension(args[0]).ToLowerInvariant() == ".xml" )
 								Application.Run(new FormXMLViewer(args[0]));
 						}
+						else
+							throw new FileNotFoundException(StringEN.MessageBoxFileNotFound + args[0], args[0]);
 					
 					}
 				}

@@ -48,6 +48,7 @@ namespace XMLViewer
         internal static string MessageBoxWarning = "Warning";
         internal static string MessageBoxInformation = "Information";
         internal static string MessageBoxSaveXMLUnsignedFile = "File was saved successfully";
+        internal static string MessageBoxFileNotFound = "File not found: ";
         internal static string certificateStatusInformationCertificate = "Certificate ";
         /// <summary>
         /// Joined as Certificate + subject + issued by + issuer + is not valid; the spaces sit

@@ -37,8 +37,17 @@ namespace XMLViewer.Tests
 		}
 
 		/// <summary>
+		/// A form's title, message box text and the texts of its controls.
+		/// </summary>
+		static string Describe(Form form)
+		{
+			FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+			return form.Text + "|" + (message == null ? "" : message.GetValue(form)) + "|" + string.Join("|", All(form).Select(c => c.Text));
+		}
+
+		/// <summary>
 		/// Runs the action while a timer hands each modal dialog to answer, or closes it;
-		/// returns each dialog's title, message and the texts of its controls.
+		/// returns each dialog as Describe gives it.
 		/// </summary>
 		static List<string> WithDialogs(Action action, Action<Form> answer = null)
 		{
@@ -49,8 +58,7 @@ namespace XMLViewer.Tests
 			{
 				foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
 				{
-					FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-					seen.Add(form.Text + "|" + (message == null ? "" : message.GetValue(form)) + "|" + string.Join("|", All(form).Select(c => c.Text)));
+					seen.Add(Describe(form));
 					if (answer != null)
 						answer(form);
 					else
@@ -99,6 +107,38 @@ namespace XMLViewer.Tests
 			else
 				seen.AddRange(dialogs);
 			return form;
+		}
+
+		/// <summary>
+		/// Runs Program.Main with the arguments on a thread of its own: closes each dialog and quits the
+		/// viewer; returns each form as Describe gives it.
+		/// </summary>
+		static List<string> RunMain(params string[] args)
+		{
+			List<string> seen = new List<string>();
+			Thread thread = new Thread(() =>
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+					{
+						seen.Add(Describe(form));
+						if (form is FormXMLViewer)
+							Field<Button>(form, "buttonQuit").PerformClick();
+						else
+							form.Close();
+					}
+				};
+				timer.Start();
+				typeof(FormXMLViewer).Assembly.GetType("XMLViewer.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
+				timer.Dispose();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			Assert.True(thread.Join(30000));
+			return seen;
 		}
 
 		static string[] Rows(FormXMLViewer form)
@@ -151,23 +191,18 @@ namespace XMLViewer.Tests
 		[Fact]
 		public void QuitEndsTheProgram()
 		{
-			Thread thread = new Thread(() =>
-			{
-				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-				timer.Interval = 200;
-				timer.Tick += delegate
-				{
-					Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FormXMLViewer);
-					if (form != null)
-						Field<Button>(form, "buttonQuit").PerformClick();
-				};
-				timer.Start();
-				typeof(FormXMLViewer).Assembly.GetType("XMLViewer.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
-				timer.Dispose();
-			});
-			thread.SetApartmentState(ApartmentState.STA);
-			thread.Start();
-			Assert.True(thread.Join(30000));
+			Assert.Contains(RunMain(), s => s.StartsWith("XML Signer Viewer||"));
+		}
+
+		[Theory]
+		[InlineData("SIGNED.XML", "XML Signer Viewer||")]
+		[InlineData("missing.xml", "Error|File not found: ")]
+		public void StartWithAFileOpensItOrSaysItIsMissing(string name, string shown)
+		{
+			string path = Path.Combine(NewFolder(), name);
+			if (name != "missing.xml")
+				File.Copy(Path.Combine(Data, "valid.xml"), path);
+			Assert.Contains(RunMain(path), s => s.StartsWith(shown) && s.Contains(path));
 		}
 
 		[Theory]
@@ -188,6 +223,31 @@ namespace XMLViewer.Tests
 			Assert.True(key.VerifyHash(digest, CryptoConfig.MapNameToOID(hash), signature));
 			Assert.True(description.CreateDeformatter(key).VerifySignature(digest, signature));
 			Assert.False(description.CreateDeformatter(key).VerifySignature(changed, signature));
+		}
+
+		/// <summary>
+		/// Opens valid.xml as Program.Main does in the domain it runs in and keeps there the type that
+		/// CryptoConfig gives for rsa-sha256.
+		/// </summary>
+		static void OpenAndReadDescription()
+		{
+			new FormXMLViewer(Path.Combine(Data, "valid.xml")).Dispose();
+			AppDomain.CurrentDomain.SetData("description", CryptoConfig.CreateFromName("http://www.w3.org/2001/04/xmldsig-more#rsa-sha256").GetType());
+		}
+
+		[Fact]
+		public void OpeningAFileRegistersTheDescriptions()
+		{
+			AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				domain.DoCallBack(OpenAndReadDescription);
+				Assert.Equal(typeof(RSAPKCS1SHA256SignatureDescription), domain.GetData("description"));
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+			}
 		}
 
 		[Fact]
