@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using System.Collections;
 
 namespace XMLViewer
 {
@@ -15,12 +14,6 @@ namespace XMLViewer
 		{
 			try
 			{
-				ArrayList argCollection			= new ArrayList();
-				foreach(string elem in args)
-				{
-					argCollection.Add(elem);
-				}
-
 				try
 				{
 					Application.EnableVisualStyles();
