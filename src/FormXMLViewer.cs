@@ -184,7 +184,7 @@ namespace XMLViewer
 		private void ShowSigner(SignerInformations signer)
 		{
 			listViewSignedFileProperties.Items.Clear();
-			ListViewItem item				= new ListViewItem();
+			ListViewItem item;
 		
 			try
 			{
